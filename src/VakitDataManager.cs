@@ -263,6 +263,24 @@ namespace CepVakit
         }
 
         /// <summary>
+        /// Every entry of locations_cv.json in file order, with the location fields of LoadResult
+        /// and no time table; an empty list when the file cannot be read.
+        /// </summary>
+        public static List<LoadResult> LoadLocations()
+        {
+            string locationsJson = ReadEmbeddedResource("CepVakit.Data.locations_cv.json");
+            if (string.IsNullOrEmpty(locationsJson))
+                return new List<LoadResult>();
+
+            var options = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowReadingFromString };
+            var locationsRoot = JsonSerializer.Deserialize<LocationsRoot>(locationsJson, options);
+            return (locationsRoot?.data ?? new List<LocationItem>()).Select(loc => new LoadResult
+            {
+                ii = loc.ii, si = loc.si, ci = loc.ci, inn = loc.@in, sn = loc.sn, cn = loc.cn, cc = loc.cc, Success = true
+            }).ToList();
+        }
+
+        /// <summary>
         /// orj_yil_b true reads the current table file; false reads the one under next_year.
         /// </summary>
         public static LoadResult LoadVakitData(int ii, bool orj_yil_b)
