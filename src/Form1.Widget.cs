@@ -146,8 +146,7 @@ namespace CepVakit
         internal void RefreshWidget()
         {
             Tick();
-            string left = min < 0 ? "" : $"{vakitler_s[(ActiveTimeIndex + 1) % 6]} {min / 60:D2}:{min % 60:D2}";
-            notifyIcon1.Text = min < 0 ? Text : left;
+            notifyIcon1.Text = min < 0 ? Text : TimeLeft();
             string shown = icon_change && min >= 0 ? counter_icon_type + "/" + min : null;
             if (shown != counterText)
             {
@@ -162,6 +161,12 @@ namespace CepVakit
 
             Invalidate();
         }
+
+        /// <summary>
+        /// The next time's name and the hours and minutes left to it, as the widget and the tray
+        /// show them.
+        /// </summary>
+        private static string TimeLeft() => $"{vakitler_s[(ActiveTimeIndex + 1) % 6]} vaktine {min / 60:D2}:{min % 60:D2}";
 
         [DllImport("user32.dll")]
         private static extern bool DestroyIcon(IntPtr handle);
@@ -262,7 +267,7 @@ namespace CepVakit
                 }
 
                 if (min >= 0)
-                    g.DrawString($"{vakitler_s[(ActiveTimeIndex + 1) % 6]} vaktine {min / 60:D2}:{min % 60:D2}", font, mark, 10, 370);
+                    g.DrawString(TimeLeft(), font, mark, 10, 370);
             }
         }
 

@@ -98,7 +98,7 @@ namespace CepVakit
             Form1.tema = tema_check.Checked;
             Form1.icon_change = icon_check.Checked;
             Form1.counter_icon_type = icon_type_combo.SelectedIndex;
-            widget?.RefreshWidget();
+            widget.RefreshWidget();
         }
 
         /// <summary>
