@@ -145,16 +145,9 @@ namespace CepVakit
 
         }
 
-        /// <summary>
-        /// Static field initializers run before this body, so hc, dg and b2 are set to the same
-        /// values twice.
-        /// </summary>
         static Form1()
         {
             min = -1;
-            hc = "";
-            dg = "";
-            b2 = true;
             m3 = 0;
             ActiveTimeIndex = -1;
             gunt = -1;
@@ -186,29 +179,30 @@ namespace CepVakit
             SelectedYear = 0;
             // Each entry is "DDMM label", so "2301 Üç Aylar Baş." falls on 23 January. The
             // trailing "0000" entries carry no label and fill the array to 21 slots.
-            string[] array = new string[21];
-            array[0] = "2301 Üç Aylar Baş.";
-            array[1] = "2601 Regaib Kand.";
-            array[2] = "1702 Miraç Kand.";
-            array[3] = "0603 Berat Kand.";
-            array[4] = "2303 Ramazan Baş.";
-            array[5] = "1704 Kadir Gecesi";
-            array[6] = "2004 Arefe";
-            array[7] = "2104 Ramazn Bay.1g";
-            array[8] = "2204 Ramazn Bay.2g";
-            array[9] = "2304 Ramazn Bay.3g";
-            array[10] = "2706 Arefe";
-            array[11] = "2806 Kurban Bay.1g";
-            array[12] = "2906 Kurban Bay.2g";
-            array[13] = "3006 Kurban Bay.3g";
-            array[14] = "0107 Kurban Bay.4g";
-            array[15] = "1907 Hicri Yılbaşı";
-            array[16] = "2807 Aşure Günü";
-            array[17] = "2609 Mevlid Kand.";
-            array[18] = "0000";
-            array[19] = "0000";
-            array[20] = "0000";
-            ReligiousDaysSet1 = array;
+            ReligiousDaysSet1 = new[]
+            {
+                "2301 Üç Aylar Baş.",
+                "2601 Regaib Kand.",
+                "1702 Miraç Kand.",
+                "0603 Berat Kand.",
+                "2303 Ramazan Baş.",
+                "1704 Kadir Gecesi",
+                "2004 Arefe",
+                "2104 Ramazn Bay.1g",
+                "2204 Ramazn Bay.2g",
+                "2304 Ramazn Bay.3g",
+                "2706 Arefe",
+                "2806 Kurban Bay.1g",
+                "2906 Kurban Bay.2g",
+                "3006 Kurban Bay.3g",
+                "0107 Kurban Bay.4g",
+                "1907 Hicri Yılbaşı",
+                "2807 Aşure Günü",
+                "2609 Mevlid Kand.",
+                "0000",
+                "0000",
+                "0000"
+            };
             // Numbers and Hijri month names alternate here: 27 entries holding 13 names, beginning
             // and ending with a number.
             HijriMonthsSet1 = new[]
@@ -218,29 +212,30 @@ namespace CepVakit
                 "C.ahir", "29"
             };
             // Same "DDMM label" layout and occasions as ReligiousDaysSet1, with different dates.
-            string[] array2 = new string[21];
-            array2[0] = "1101 Regaib Kand.";
-            array2[1] = "1201 Üç Aylar Baş.";
-            array2[2] = "0602 Miraç Kand.";
-            array2[3] = "2402 Berat Kand.";
-            array2[4] = "1103 Ramazan Baş.";
-            array2[5] = "0504 Kadir Gecesi";
-            array2[6] = "0904 Arefe";
-            array2[7] = "1004 Ramazn Bay.1g";
-            array2[8] = "1104 Ramazn Bay.2g";
-            array2[9] = "1204 Ramazn Bay.3g";
-            array2[10] = "1506 Arefe";
-            array2[11] = "1606 Kurban Bay.1g";
-            array2[12] = "1706 Kurban Bay.2g";
-            array2[13] = "1806 Kurban Bay.3g";
-            array2[14] = "1906 Kurban Bay.4g";
-            array2[15] = "0707 Hicri Yılbaşı";
-            array2[16] = "1607 Aşure Günü";
-            array2[17] = "1409 Mevlid Kand.";
-            array2[18] = "0000";
-            array2[19] = "0000";
-            array2[20] = "0000";
-            ReligiousDaysSet2 = array2;
+            ReligiousDaysSet2 = new[]
+            {
+                "1101 Regaib Kand.",
+                "1201 Üç Aylar Baş.",
+                "0602 Miraç Kand.",
+                "2402 Berat Kand.",
+                "1103 Ramazan Baş.",
+                "0504 Kadir Gecesi",
+                "0904 Arefe",
+                "1004 Ramazn Bay.1g",
+                "1104 Ramazn Bay.2g",
+                "1204 Ramazn Bay.3g",
+                "1506 Arefe",
+                "1606 Kurban Bay.1g",
+                "1706 Kurban Bay.2g",
+                "1806 Kurban Bay.3g",
+                "1906 Kurban Bay.4g",
+                "0707 Hicri Yılbaşı",
+                "1607 Aşure Günü",
+                "1409 Mevlid Kand.",
+                "0000",
+                "0000",
+                "0000"
+            };
             // Same alternating layout as HijriMonthsSet1, with different numbers.
             HijriMonthsSet2 = new[]
             {
