@@ -20,7 +20,7 @@ namespace CepVakit
 {
     /// <summary>
     /// Decoding keeps no state between calls; malformed input ends in an ArgumentException thrown
-    /// by DecodeStep2.
+    /// by DecodeRows.
     /// </summary>
     public static class VakitDataDecoder
     {
@@ -57,14 +57,13 @@ namespace CepVakit
 
         public static string Decode(string vakitData)
         {
-            // Order matters: step 2 understands only digits and the letters A to M, so shorthands
+            // Order matters: DecodeRows understands only digits and the letters A to M, so shorthands
             // must be expanded first.
-            string encoded = DecodeStep1(vakitData);
-            string decoded = DecodeStep2(encoded);
-            return decoded;
+            string expanded = ExpandPatterns(vakitData);
+            return DecodeRows(expanded);
         }
 
-        private static string DecodeStep1(string encodedText)
+        private static string ExpandPatterns(string encodedText)
         {
             if (string.IsNullOrEmpty(encodedText))
                 return "";
@@ -94,7 +93,7 @@ namespace CepVakit
             return result;
         }
 
-        private static string DecodeStep2(string encodedData)
+        private static string DecodeRows(string encodedData)
         {
             if (string.IsNullOrEmpty(encodedData))
                 return "";
@@ -297,19 +296,19 @@ namespace CepVakit
                     return result;
                 }
 
-                    // Applies quoted-number reading to every numeric property, so an ii written as
-                    // "123" still deserializes and matches.
-                    var options = new JsonSerializerOptions
-                    {
-                        NumberHandling = JsonNumberHandling.AllowReadingFromString
-                    };
-                    
-                    var locationsRoot = JsonSerializer.Deserialize<LocationsRoot>(locationsJson, options);
-                    if (locationsRoot?.data == null)
-                    {
-                        result.ErrorMessage = "locations_cv.json parse edilemedi.";
-                        return result;
-                    }
+                // Applies quoted-number reading to every numeric property, so an ii written as
+                // "123" still deserializes and matches.
+                var options = new JsonSerializerOptions
+                {
+                    NumberHandling = JsonNumberHandling.AllowReadingFromString
+                };
+
+                var locationsRoot = JsonSerializer.Deserialize<LocationsRoot>(locationsJson, options);
+                if (locationsRoot?.data == null)
+                {
+                    result.ErrorMessage = "locations_cv.json parse edilemedi.";
+                    return result;
+                }
 
                 LocationItem locationItem = null;
                 // The first entry with the requested ii wins; later duplicates are ignored.
@@ -355,12 +354,12 @@ namespace CepVakit
                     result.ErrorMessage = $"{vakitDataResourceName} dosyası okunamadı.";
                     return result;
                 }
-                    var vakitDataRoot = JsonSerializer.Deserialize<VakitDataRoot>(vakitDataJson, options);
-                    if (vakitDataRoot?.data == null)
-                    {
-                        result.ErrorMessage = $"{vakitDataResourceName} parse edilemedi.";
-                        return result;
-                    }
+                var vakitDataRoot = JsonSerializer.Deserialize<VakitDataRoot>(vakitDataJson, options);
+                if (vakitDataRoot?.data == null)
+                {
+                    result.ErrorMessage = $"{vakitDataResourceName} parse edilemedi.";
+                    return result;
+                }
 
                 VakitDataItem vakitItem = null;
                 // The table file is chosen by ci, but the row inside it is matched by the
